@@ -1,0 +1,175 @@
+using GoogleMobileAds.Api;
+using UnityEngine;
+using UnityEngine.UI;
+/// <summary>
+/// Two-phase level with two bosses, both enabled together once regular enemies reach zero.
+/// </summary>
+public class pausescrip9 : MonoBehaviour {
+
+    [SerializeField]
+    GameObject pausepanel;
+    [SerializeField]
+    GameObject pausebuttonpanel;
+    [SerializeField]
+    GameObject backhide;
+
+    [SerializeField]
+    GameObject pauselose;
+
+    [SerializeField]
+    GameObject bossobject;
+
+    [SerializeField]
+    GameObject bossbulletobject;
+    [SerializeField]
+    GameObject boss2object;
+    [SerializeField]
+
+    GameObject textalert;
+
+
+    /// <summary>
+    /// i guards boss activation and j guards the victory step. Each is used once per scene load.
+    /// </summary>
+    int i = 0;
+    int j = 0;
+
+    public Text enemylefttext;
+    public Text bosslefttext;
+
+    [HideInInspector]
+    string adId1 = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
+    InterstitialAd myinterstitial;
+
+
+
+
+
+
+    void Start()
+    {
+
+
+
+        myinterstitial = new InterstitialAd(adId1);
+        loadintersitial();
+    }
+
+
+    // Update is called once per frame
+    void Update()
+    {
+        enemylefttext.text = "Enemy Left :" + GameObject.FindGameObjectsWithTag("level1player").Length;
+        // Must run before the victory check. Objects still inactive are not found by tag, so the
+        // boss count would read zero and win early.
+        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && i == 0)
+        {
+            bossobject.SetActive(true);
+            boss2object.SetActive(true);
+            i++;
+        }
+        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && GameObject.FindGameObjectsWithTag("boss").Length == 0 && j == 0)
+        {
+
+            // Only reached with zero bosses, so the label reads "Boss left : 0".
+            bosslefttext.text = "Boss left : " + GameObject.FindGameObjectsWithTag("boss").Length;
+
+            showInterstitialAd();
+            pausepanel.SetActive(true);
+
+            // Reward is 300 coins, saved immediately.
+            gamecontroller.instance.coins = gamecontroller.instance.coins + 300;
+            gamecontroller.instance.save();
+            pauselose.SetActive(false);
+            backhide.SetActive(false);
+            j++;
+
+
+
+        }
+        // Only a count of 1 rewrites the label. With both bosses alive it keeps its previous text.
+        if (GameObject.FindGameObjectsWithTag("boss").Length == 1)
+        {
+            bosslefttext.text = "Boss left : 1";
+
+        }
+
+
+    }
+
+    public void pausegame()
+    {
+        // timeScale persists across scene loads, so every exit path restores it to 1.
+        Time.timeScale = 0;
+        showInterstitialAd();
+        pausebuttonpanel.SetActive(true);
+        backhide.SetActive(false);
+
+    }
+
+    public void resumegame()
+    {
+        Time.timeScale = 1;
+
+        pausebuttonpanel.SetActive(false);
+        backhide.SetActive(true);
+    }
+
+
+
+
+    public void restartgame()
+    {
+        Time.timeScale = 1;
+
+        Application.LoadLevel("level9");
+
+
+    }
+
+
+
+
+    public void exittomenu()
+    {
+        Time.timeScale = 1;
+
+        Application.LoadLevel("menu");
+    }
+
+
+
+
+
+
+
+
+
+
+    void loadintersitial()
+    {
+
+        AdRequest adRequest = new AdRequest.Builder().Build();
+        myinterstitial.LoadAd(adRequest);
+
+
+
+    }
+
+
+
+
+    public void showInterstitialAd()
+    {
+
+        // Shows only if loading has finished. Otherwise the call does nothing.
+        if (myinterstitial.IsLoaded())
+        {
+
+            myinterstitial.Show();
+
+        }
+
+    }
+
+}

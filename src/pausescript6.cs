@@ -1,0 +1,144 @@
+using GoogleMobileAds.Api;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Single-phase level. Victory fires once the tagged enemy count reaches zero. No level entry is
+/// unlocked here.
+/// </summary>
+public class pausescript6 : MonoBehaviour {
+
+    [SerializeField]
+    GameObject pausepanel;
+    [SerializeField]
+    GameObject pausebuttonpanel;
+    [SerializeField]
+    GameObject backhide;
+
+    [SerializeField]
+    GameObject pauselose;
+
+    /// <summary>
+    /// Victory guard. It flips from 0 to 1 so the reward is paid once per scene load.
+    /// </summary>
+    int i = 0;
+
+    public Text enemylefttext;
+
+    [HideInInspector]
+    string adId1 = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
+    InterstitialAd myinterstitial;
+
+
+
+
+
+    void Start()
+    {
+
+        myinterstitial = new InterstitialAd(adId1);
+        loadintersitial();
+    }
+
+
+    // Update is called once per frame
+    void Update()
+    {
+        enemylefttext.text = "Enemy Left :" + GameObject.FindGameObjectsWithTag("level1player").Length;
+        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && i == 0)
+        {
+            showInterstitialAd();
+            pausepanel.SetActive(true);
+
+            // Reward is 200 coins, saved immediately.
+            gamecontroller.instance.coins = gamecontroller.instance.coins + 200;
+            gamecontroller.instance.save();
+            pauselose.SetActive(false);
+            backhide.SetActive(false);
+            i++;
+        }
+    }
+
+    public void pausegame()
+    {
+        // timeScale persists across scene loads, so every exit path restores it to 1.
+        Time.timeScale = 0;
+        showInterstitialAd();
+        pausebuttonpanel.SetActive(true);
+        backhide.SetActive(false);
+
+    }
+
+    public void resumegame()
+    {
+        Time.timeScale = 1;
+
+        pausebuttonpanel.SetActive(false);
+        backhide.SetActive(true);
+    }
+
+
+
+    public void restartgame()
+    {
+        Time.timeScale = 1;
+
+        Application.LoadLevel("level6");
+
+
+    }
+
+
+
+
+    public void exittomenu()
+    {
+        Time.timeScale = 1;
+
+        Application.LoadLevel("menu");
+    }
+
+
+
+
+
+
+
+
+
+
+    void loadintersitial()
+    {
+
+        AdRequest adRequest = new AdRequest.Builder().Build();
+        myinterstitial.LoadAd(adRequest);
+
+
+
+    }
+
+
+
+
+    public void showInterstitialAd()
+    {
+
+        // Shows only if loading has finished. Otherwise the call does nothing.
+        if (myinterstitial.IsLoaded())
+        {
+
+            myinterstitial.Show();
+
+        }
+
+    }
+
+
+
+
+
+
+
+
+
+}
