@@ -54,6 +54,12 @@ public class pausescrip8 : MonoBehaviour {
         loadintersitial();
     }
 
+    // Releases the interstitial when the scene that made it is unloaded.
+    void OnDestroy()
+    {
+        myinterstitial.Destroy();
+    }
+
 
     // Update is called once per frame
     void Update()

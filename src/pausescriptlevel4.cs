@@ -55,6 +55,12 @@ public class pausescriptlevel4 : MonoBehaviour
         loadintersitial();
     }
 
+    // Releases the interstitial when the scene that made it is unloaded.
+    void OnDestroy()
+    {
+        myinterstitial.Destroy();
+    }
+
 
     // Update is called once per frame
     void Update()

@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK, not the SDK: no network and no real ads. LoadAd makes the
-// interstitial loaded at once; Show logs one line and uses it up until the next LoadAd.
+// interstitial loaded at once; Show logs one line and uses it up until the next LoadAd; Destroy
+// releases it.
 namespace GoogleMobileAds.Api
 {
     public class AdRequest
@@ -32,5 +33,7 @@ namespace GoogleMobileAds.Api
                 UnityEngine.Debug.Log("Interstitial shown: " + adUnitId);
             }
         }
+
+        public void Destroy() => loaded = false;
     }
 }

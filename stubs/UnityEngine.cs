@@ -120,6 +120,10 @@ namespace UnityEngine
 
         internal void Remove()
         {
+            foreach (var script in components.OfType<MonoBehaviour>().Where(s => s.awake && !destroyed).ToList())
+            {
+                script.Call("OnDestroy");
+            }
             destroyed = true;
             components.ForEach(c => c.destroyed = true);
             Host.objects.Remove(this);
@@ -165,7 +169,7 @@ namespace UnityEngine
             Call("Update");
         }
 
-        // Awake, Start, Update and OnTriggerEnter are found by name, as the engine finds them.
+        // Awake, Start, Update, OnTriggerEnter and OnDestroy are found by name, as the engine finds them.
         internal void Call(string method, object value = null)
         {
             var target = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
