@@ -65,8 +65,7 @@ public class pausecontrol04 : MonoBehaviour
             gamecontroller.instance.coins = gamecontroller.instance.coins + 150;
             gamecontroller.instance.save();
 
-            int a = gamecontroller.instance.currentlevel;
-            if (a < gamecontroller.instance.levels.Length)
+            if (gamecontroller.instance.currentlevel < gamecontroller.instance.levels.Length)
             {
                 // The index written is fixed at 4. currentlevel only decides whether the write
                 // happens.

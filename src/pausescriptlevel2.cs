@@ -60,8 +60,7 @@ public class pausescriptlevel2 : MonoBehaviour {
             gamecontroller.instance.coins = gamecontroller.instance.coins + 100;
             gamecontroller.instance.save();
 
-            int a = gamecontroller.instance.currentlevel;
-            if (a < gamecontroller.instance.levels.Length)
+            if (gamecontroller.instance.currentlevel < gamecontroller.instance.levels.Length)
             {
                 // The index written is fixed at 2. currentlevel only decides whether the write
                 // happens.
