@@ -23,7 +23,7 @@ public class pausecontrol04 : MonoBehaviour
     /// Guards the victory block. It goes from 0 to 1 after the first clear, so coins are added only
     /// once per scene load.
     /// </summary>
-    int i = 0;
+    int victories = 0;
 
     public Text enemylefttext;
 
@@ -55,7 +55,7 @@ public class pausecontrol04 : MonoBehaviour
     void Update()
     {
         enemylefttext.text = "Enemy Left :" + GameObject.FindGameObjectsWithTag("level1player").Length;
-        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && i == 0)
+        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && victories == 0)
         {
             showInterstitialAd();
             pausepanel.SetActive(true);
@@ -74,7 +74,7 @@ public class pausecontrol04 : MonoBehaviour
             }
             pauselose.SetActive(false);
             backhide.SetActive(false);
-            i++;
+            victories++;
         }
     }
 

@@ -34,11 +34,11 @@ public class pausescrip10 : MonoBehaviour {
 
 
     /// <summary>
-    /// i guards boss activation and j guards the victory step. Each flips from 0 to 1 once per
+    /// Guards for boss activation and the victory step. Each flips from 0 to 1 once per
     /// scene load.
     /// </summary>
-    int i = 0;
-    int j = 0;
+    int bossactivations = 0;
+    int victories = 0;
 
     public Text enemylefttext;
     public Text bosslefttext;
@@ -72,14 +72,14 @@ public class pausescrip10 : MonoBehaviour {
         enemylefttext.text = "Enemy Left :" + GameObject.FindGameObjectsWithTag("level1player").Length;
         // Must stay before the victory check. Inactive objects are not found by tag, so with the
         // order swapped the boss count would read zero in this frame.
-        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && i == 0)
+        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && bossactivations == 0)
         {
             bossobject.SetActive(true);
             boss2object.SetActive(true);
             boss3object.SetActive(true);
-            i++;
+            bossactivations++;
         }
-        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && GameObject.FindGameObjectsWithTag("boss").Length == 0 && j == 0)
+        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && GameObject.FindGameObjectsWithTag("boss").Length == 0 && victories == 0)
         {
 
             // Only reached when the boss count is zero, so the label reads "Boss left : 0".
@@ -93,7 +93,7 @@ public class pausescrip10 : MonoBehaviour {
             gamecontroller.instance.save();
             pauselose.SetActive(false);
             backhide.SetActive(false);
-            j++;
+            victories++;
 
 
 

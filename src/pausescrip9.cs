@@ -29,10 +29,10 @@ public class pausescrip9 : MonoBehaviour {
 
 
     /// <summary>
-    /// i guards boss activation and j guards the victory step. Each is used once per scene load.
+    /// Guards for boss activation and the victory step. Each is used once per scene load.
     /// </summary>
-    int i = 0;
-    int j = 0;
+    int bossactivations = 0;
+    int victories = 0;
 
     public Text enemylefttext;
     public Text bosslefttext;
@@ -68,13 +68,13 @@ public class pausescrip9 : MonoBehaviour {
         enemylefttext.text = "Enemy Left :" + GameObject.FindGameObjectsWithTag("level1player").Length;
         // Must run before the victory check. Objects still inactive are not found by tag, so the
         // boss count would read zero and win early.
-        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && i == 0)
+        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && bossactivations == 0)
         {
             bossobject.SetActive(true);
             boss2object.SetActive(true);
-            i++;
+            bossactivations++;
         }
-        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && GameObject.FindGameObjectsWithTag("boss").Length == 0 && j == 0)
+        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && GameObject.FindGameObjectsWithTag("boss").Length == 0 && victories == 0)
         {
 
             // Only reached with zero bosses, so the label reads "Boss left : 0".
@@ -88,7 +88,7 @@ public class pausescrip9 : MonoBehaviour {
             gamecontroller.instance.save();
             pauselose.SetActive(false);
             backhide.SetActive(false);
-            j++;
+            victories++;
 
 
 

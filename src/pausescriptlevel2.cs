@@ -19,7 +19,7 @@ public class pausescriptlevel2 : MonoBehaviour {
     /// <summary>
     /// Victory guard. It flips from 0 to 1 so coins and unlock happen once per scene load.
     /// </summary>
-    int i = 0;
+    int victories = 0;
 
     public Text enemylefttext;
 
@@ -51,7 +51,7 @@ public class pausescriptlevel2 : MonoBehaviour {
     void Update()
     {
         enemylefttext.text = "Enemy Left :" + GameObject.FindGameObjectsWithTag("level1player").Length;
-        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && i == 0)
+        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && victories == 0)
         {
             showInterstitialAd();
             pausepanel.SetActive(true);
@@ -69,7 +69,7 @@ public class pausescriptlevel2 : MonoBehaviour {
             }
             pauselose.SetActive(false);
             backhide.SetActive(false);
-            i++;
+            victories++;
         }
     }
 

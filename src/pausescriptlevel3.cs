@@ -20,7 +20,7 @@ public class pausescriptlevel3 : MonoBehaviour {
     /// <summary>
     /// Victory guard. It flips from 0 to 1 so coins and unlock happen once per scene load.
     /// </summary>
-    int i = 0;
+    int victories = 0;
 
     public Text enemylefttext;
 
@@ -52,7 +52,7 @@ public class pausescriptlevel3 : MonoBehaviour {
     void Update()
     {
         enemylefttext.text = "Enemy Left :" + GameObject.FindGameObjectsWithTag("level1player").Length;
-        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && i == 0)
+        if (GameObject.FindGameObjectsWithTag("level1player").Length == 0 && victories == 0)
         {
             showInterstitialAd();
             pausepanel.SetActive(true);
@@ -70,7 +70,7 @@ public class pausescriptlevel3 : MonoBehaviour {
             }
             pauselose.SetActive(false);
             backhide.SetActive(false);
-            i++;
+            victories++;
         }
     }
 
