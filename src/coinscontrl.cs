@@ -9,7 +9,7 @@ public class coinscontrl : MonoBehaviour
     {
         
     }
-    void instializecoins()
+    void refreshcoins()
     {
         coinstext.text = string.Empty + gamecontroller.instance.coins;
     }
@@ -17,7 +17,7 @@ public class coinscontrl : MonoBehaviour
     void Update()
     {
         // Refreshed every frame, so coin changes show at once; needs gamecontroller.instance set.
-        instializecoins();
+        refreshcoins();
 
     }
 }

@@ -17,7 +17,7 @@ public class gamecontroller : MonoBehaviour
     private void Awake()
     {
        
-            makesigleton();
+            makesingleton();
             InitializeGameVariables();
         
     }
@@ -36,7 +36,7 @@ public class gamecontroller : MonoBehaviour
     /// <summary>
     /// First instance persists across scenes; later copies destroy their own object.
     /// </summary>
-    void makesigleton()
+    void makesingleton()
     {
         if (instance != null)
         {

@@ -41,7 +41,7 @@ public class pausecontrol04 : MonoBehaviour
         // The ad is requested at scene start so it has time to load before a pause or victory
         // tries to show it.
         myinterstitial = new InterstitialAd(adId1);
-        loadintersitial();
+        loadinterstitial();
     }
 
     // Releases the interstitial when the scene that made it is unloaded.
@@ -121,7 +121,7 @@ public class pausecontrol04 : MonoBehaviour
 
 
 
-    void loadintersitial()
+    void loadinterstitial()
     {
 
         AdRequest adRequest = new AdRequest.Builder().Build();

@@ -56,7 +56,7 @@ public class pausescrip10 : MonoBehaviour {
     {
 
         myinterstitial = new InterstitialAd(adId1);
-        loadintersitial();
+        loadinterstitial();
     }
 
     // Releases the interstitial when the scene that made it is unloaded.
@@ -164,7 +164,7 @@ public class pausescrip10 : MonoBehaviour {
 
 
 
-    void loadintersitial()
+    void loadinterstitial()
     {
 
         AdRequest adRequest = new AdRequest.Builder().Build();

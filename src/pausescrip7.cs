@@ -51,7 +51,7 @@ public class pausescrip7 : MonoBehaviour {
 
     
         myinterstitial = new InterstitialAd(adId1);
-        loadintersitial();
+        loadinterstitial();
     }
 
     // Releases the interstitial when the scene that made it is unloaded.
@@ -145,7 +145,7 @@ public class pausescrip7 : MonoBehaviour {
 
 
 
-    void loadintersitial()
+    void loadinterstitial()
     {
 
         AdRequest adRequest = new AdRequest.Builder().Build();

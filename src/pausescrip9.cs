@@ -52,7 +52,7 @@ public class pausescrip9 : MonoBehaviour {
 
 
         myinterstitial = new InterstitialAd(adId1);
-        loadintersitial();
+        loadinterstitial();
     }
 
     // Releases the interstitial when the scene that made it is unloaded.
@@ -152,7 +152,7 @@ public class pausescrip9 : MonoBehaviour {
 
 
 
-    void loadintersitial()
+    void loadinterstitial()
     {
 
         AdRequest adRequest = new AdRequest.Builder().Build();

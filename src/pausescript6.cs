@@ -37,7 +37,7 @@ public class pausescript6 : MonoBehaviour {
     {
 
         myinterstitial = new InterstitialAd(adId1);
-        loadintersitial();
+        loadinterstitial();
     }
 
     // Releases the interstitial when the scene that made it is unloaded.
@@ -113,7 +113,7 @@ public class pausescript6 : MonoBehaviour {
 
 
 
-    void loadintersitial()
+    void loadinterstitial()
     {
 
         AdRequest adRequest = new AdRequest.Builder().Build();

@@ -37,7 +37,7 @@ public class pausescriptlevel2 : MonoBehaviour {
  
 
         myinterstitial = new InterstitialAd(adId1);
-        loadintersitial();
+        loadinterstitial();
     }
 
     // Releases the interstitial when the scene that made it is unloaded.
@@ -121,7 +121,7 @@ public class pausescriptlevel2 : MonoBehaviour {
 
 
 
-    void loadintersitial()
+    void loadinterstitial()
     {
 
         AdRequest adRequest = new AdRequest.Builder().Build();

@@ -38,7 +38,7 @@ public class pausescriptlevel3 : MonoBehaviour {
  
 
         myinterstitial = new InterstitialAd(adId1);
-        loadintersitial();
+        loadinterstitial();
     }
 
     // Releases the interstitial when the scene that made it is unloaded.
@@ -122,7 +122,7 @@ public class pausescriptlevel3 : MonoBehaviour {
 
 
 
-    void loadintersitial()
+    void loadinterstitial()
     {
 
         AdRequest adRequest = new AdRequest.Builder().Build();

@@ -52,7 +52,7 @@ public class pausescriptlevel4 : MonoBehaviour
 
 
         myinterstitial = new InterstitialAd(adId1);
-        loadintersitial();
+        loadinterstitial();
     }
 
     // Releases the interstitial when the scene that made it is unloaded.
@@ -146,7 +146,7 @@ public class pausescriptlevel4 : MonoBehaviour
 
 
 
-    void loadintersitial()
+    void loadinterstitial()
     {
 
         AdRequest adRequest = new AdRequest.Builder().Build();
