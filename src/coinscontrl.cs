@@ -11,7 +11,7 @@ public class coinscontrl : MonoBehaviour
     }
     void refreshcoins()
     {
-        coinstext.text = string.Empty + gamecontroller.instance.coins;
+        coinstext.text = gamecontroller.instance.coins.ToString();
     }
     // Update is called once per frame
     void Update()
